@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
@@ -13,7 +12,7 @@ namespace QUAVOVEX.SCIEX.Tests
 	public class FileMonitorServiceTests
 	{
 		private const string m_folder = "/tmp/results/";
-		private readonly string m_log = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorLog.txt");
+		private readonly string m_log = Path.Combine(Path.GetDirectoryName(typeof(FileMonitorService).Assembly.Location), "ErrorLog.txt");
 		private readonly Dictionary<string, string> m_received = new Dictionary<string, string>();
 
 		public FileMonitorServiceTests()

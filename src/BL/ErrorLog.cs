@@ -14,7 +14,7 @@ namespace QUAVOVEX.SCIEX.BL
 		{
 			lock (m_lock)
 			{
-				File.AppendAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ErrorLog.txt"), DateTime.Now + " " + message + Environment.NewLine);
+				File.AppendAllText(Path.Combine(Path.GetDirectoryName(typeof(ErrorLog).Assembly.Location), "ErrorLog.txt"), DateTime.Now + " " + message + Environment.NewLine);
 			}
 		}
 	}
