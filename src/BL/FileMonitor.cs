@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Threading;
 
 namespace QUAVOVEX.SCIEX.BL
 {
@@ -45,6 +46,13 @@ namespace QUAVOVEX.SCIEX.BL
 				{
 					if (File.Exists(path))
 					{
+						long length;
+						do
+						{
+							length = new FileInfo(path).Length;
+							Thread.Sleep(1000);
+						}
+						while (length != new FileInfo(path).Length);
 						SendDocumentClass.SendDocument(path);
 						File.Delete(path);
 					}
